@@ -260,8 +260,10 @@ namespace Zallatix.Windows.Forms
 						break;
 					case DecorationAlignment.HorizontalRight:
 						// Before the arrow section has been calculated its width is 0, so the
-						// image width plus the buffer is used instead.
+						// image width plus the buffer is used instead. A shift past the left
+						// edge falls back to PixelBuffer, as in Label.CalculateTextSection.
 						iSection.X = iSection.X - (DropdownImageSection.Width <= 0 ? DropdownImage.Width + PixelBuffer : DropdownImageSection.Width);
+						iSection.X = (iSection.X<0) ? PixelBuffer : iSection.X;
 						++(iSection.Width);
 						break;
 				}
