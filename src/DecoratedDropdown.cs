@@ -140,6 +140,12 @@ namespace Zallatix.Windows.Forms
 		public virtual DecorationAlignment DecorationAlignment
 		{
 			get { return _alignment; }
+			set 
+			{ 
+				_alignment = value; 
+				if(DecoratingImage!=null)
+					Invalidate(); 
+			}
 		}
 
 		protected override void Dispose(bool disposing)
