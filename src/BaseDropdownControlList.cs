@@ -40,7 +40,8 @@ namespace Zallatix.Windows.Forms
 		protected virtual void 
 		ListBox_LostFocus(object sender, EventArgs args)
 		{
-			if (Visible) Hide();
+			// Focus that moves to the label is left to the label's click, which closes the list.
+			if (Visible && ((ContainerControl)_toplevelControl).ActiveControl != Dropdown) Hide();
 		}
 		private void 
 		ListBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -83,11 +84,13 @@ namespace Zallatix.Windows.Forms
 		}
 		public virtual void Show()
 		{
-			// Adds the list only once, so repeated Show calls do nothing.
+			// Adds the list only once, so repeated Show calls do nothing. Focus is needed so that
+			// LostFocus can close the list.
 			if (! _toplevelControl.Controls.Contains(Control))
 			{
 				_toplevelControl.Controls.Add(Control);
 				_control.Show();
+				_control.Focus();
 			}
 		}
 		public virtual void Hide()

@@ -38,7 +38,8 @@ namespace Zallatix.Windows.Forms
 		protected virtual void 
 		Tree_LostFocus(object sender, EventArgs args)
 		{
-			if (Visible) Hide();
+			// Focus that moves to the label is left to the label's click, which closes the tree.
+			if (Visible && ((ContainerControl)_toplevelControl).ActiveControl != Dropdown) Hide();
 		}
 		protected virtual void 
 		Tree_AfterSelect(object sender, TreeViewEventArgs args)
@@ -71,12 +72,14 @@ namespace Zallatix.Windows.Forms
 		{
 			get
 			{
-				// Returns the tree's current node; the value the setter stores is never read back.
+				// Returns the tree's current node, which the setter selects when given a node; the
+				// value the setter stores is never read back.
 				return _control.SelectedNode;
 			}
 			set
 			{
 				_selectedItem = value;
+				if (value is TreeNode) _control.SelectedNode = (TreeNode)value;
 			}
 		}
 		public virtual void Show()

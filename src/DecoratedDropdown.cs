@@ -105,8 +105,9 @@ namespace Zallatix.Windows.Forms
 		/// <summary>
 		/// The image is picked from the list whenever both a list and an index of 0 or more are
 		/// set, so ImageList and ImageListIndex can be assigned in either order. The index starts
-		/// at 0, so assigning a list alone picks its first image. An index past the end of the list
-		/// throws from the Images indexer.
+		/// at 0, so assigning a list alone picks its first image. A list that does not yet hold the
+		/// index leaves the image as it is, and an index past the end of the list throws from the
+		/// ImageListIndex setter.
 		/// </summary>
 		public virtual ImageList ImageList
 		{
@@ -114,7 +115,7 @@ namespace Zallatix.Windows.Forms
 			set 
 			{ 
 				_imageList = value; 
-				if(_imageList!=null && _imageListIndex > -1)
+				if(_imageList!=null && _imageListIndex > -1 && _imageListIndex < _imageList.Images.Count)
 					DecoratingImage = _imageList.Images[_imageListIndex];
 
 				Invalidate(); 
@@ -230,7 +231,7 @@ namespace Zallatix.Windows.Forms
 				}
 				case Zallatix.Windows.Forms.DecorationAlignment.HorizontalRight:
 				{
-					x = (width < base.Width) ? (base.Width -  width) : (base.Width);
+					x = (width < base.Width) ? (base.Width -  width) : 0;
 					break;
 				}
 			}

@@ -227,7 +227,7 @@ namespace Zallatix.Windows.Forms
 				case DecorationAlignment.HorizontalRight:
 					// When the section is narrower than the control, it sits flush right: a width
 					// of 100 and w of 20 give x = 80.
-					x = ( w < base.Width ) ? base.Width - w : base.Width;	
+					x = ( w < base.Width ) ? base.Width - w : 0;	
 				break;
 			}
 

@@ -94,9 +94,9 @@ namespace Zallatix.Windows.Forms
 			}
 			set
 			{
+				// The control set earlier is detached, so only the new one updates this label.
+				if (_dropdownControl != null) _dropdownControl.ItemSelected -= new DropdownControlSelectionHandler(DropdownControl_ItemSelected);
 				_dropdownControl = value;
-				// Each non-null assignment attaches the handler again. A control set earlier keeps
-				// its subscription.
 				if (value != null) _dropdownControl.ItemSelected += new DropdownControlSelectionHandler(DropdownControl_ItemSelected);
 			}
 		}
@@ -219,7 +219,7 @@ namespace Zallatix.Windows.Forms
 					iX = 0;
 					break;
 				case DecorationAlignment.HorizontalRight:
-					iX = (iWidth < Width ? Width - iWidth : Width);
+					iX = (iWidth < Width ? Width - iWidth : 0);
 					break;
 			}
 			switch(DropdownImageAlignment & DecorationAlignment.VERTICAL_MASK)

@@ -140,6 +140,7 @@ namespace Zallatix.Windows.Forms
 				if(_font!=null) _font.Dispose();
 				if(_backgroundImage!=null) _backgroundImage.Dispose();
 				if(_offscreenBitmap!=null) _offscreenBitmap.Dispose();
+				if(_imageAttributes!=null) _imageAttributes.Dispose();
 			}
 			base.Dispose(disposing);
 		}

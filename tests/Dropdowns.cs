@@ -100,11 +100,13 @@ namespace Zallatix.Windows.Forms.Tests
 			{
 				BaseDropdownControlList list = List(label);
 				Caller.Click(label);
+				// A press on the label moves focus to it before its click.
+				label.Focus();
 				Caller.Click(label);
 				Assert.False(list.Visible);
 
 				Caller.Click(label);
-				list.Control.Focus();
+				Assert.True(list.Control.Focused);
 				other.Focus();
 				Application.DoEvents();
 				Assert.False(list.Visible);
@@ -164,6 +166,11 @@ namespace Zallatix.Windows.Forms.Tests
 				Assert.Same(asia, change.Tag);
 
 				Caller.Click(label);
+				label.Focus();
+				Caller.Click(label);
+				Assert.False(tree.Visible);
+
+				Caller.Click(label);
 				other.Focus();
 				Application.DoEvents();
 				Assert.False(tree.Visible);
@@ -192,6 +199,8 @@ namespace Zallatix.Windows.Forms.Tests
 			DecoratedDropdown label = new DecoratedDropdown();
 			label.SetBounds(0, 0, 150, 30);
 			label.Text = "Europe";
+			// A list with no images yet leaves the default index 0 for later.
+			label.ImageList = new ImageList();
 			label.ImageList = Caller.Images();
 			label.ImageListIndex = -1;
 			using (Caller.Show(label))
