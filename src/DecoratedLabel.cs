@@ -77,7 +77,7 @@ namespace Zallatix.Windows.Forms
 				{
 					// This is a provisional section at the origin. CalculateDecoratingImageSection
 					// replaces it with the aligned one.
-					this._decoratingImageSection = (RectangleF)new Rectangle( 0, 0 , this._decoratingImage.Width , this._decoratingImage.Height );
+					this._decoratingImageSection = new Rectangle( 0, 0 , this._decoratingImage.Width , this._decoratingImage.Height );
 
 					// Setting null keeps the previous section and transparency colour.
 					this.DecoratingImageTransparencyColor = ImageTransparencyColor( value );
@@ -251,7 +251,7 @@ namespace Zallatix.Windows.Forms
 				break;
 			}
 
-			this.DecoratingImageSection = (RectangleF)new Rectangle( x , y , w , h );
+			this.DecoratingImageSection = new Rectangle( x , y , w , h );
 		}
 		#endregion
 

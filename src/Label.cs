@@ -114,7 +114,7 @@ namespace Zallatix.Windows.Forms
 		private Color BackgroundImageColor(Image image)
 		{
 			Color pixel=Color.Empty;
-			Bitmap bitmap = new Bitmap((Image)image);
+			Bitmap bitmap = new Bitmap(image);
 			pixel=bitmap.GetPixel(0,0);
 			bitmap.Dispose();
 			return pixel;
@@ -124,8 +124,7 @@ namespace Zallatix.Windows.Forms
 		
 		private IntPtr setHwnd()
 		{
-			IntPtr		hwnd = IntPtr.Zero;
-			return hwnd;
+			return IntPtr.Zero;
 		}
 		
 		//////////////////////
@@ -322,7 +321,7 @@ namespace Zallatix.Windows.Forms
 			// CalculateMiddle uses only the Width and Height of Bounds, so the control's location
 			// does not shift the image.
 			if(BackgroundImage!=null)
-				BackgroundImageSection = CalculateMiddle(graphics, new SizeF(BackgroundImage.Size.Width, (float)BackgroundImage.Size.Height), this.Bounds);
+				BackgroundImageSection = CalculateMiddle(graphics, new SizeF(BackgroundImage.Size.Width, BackgroundImage.Size.Height), this.Bounds);
 		}
 		#endregion
 		
@@ -360,7 +359,7 @@ namespace Zallatix.Windows.Forms
 		protected Color ImageTransparencyColor(Image image, int xpixel, int ypixel)
 		{
 			Color pixel=Color.Empty;
-			Bitmap bitmap = new Bitmap((Image)image);
+			Bitmap bitmap = new Bitmap(image);
 			pixel=bitmap.GetPixel(xpixel,ypixel);
 			bitmap.Dispose();
 			return pixel;
