@@ -269,7 +269,7 @@ namespace Zallatix.Windows.Forms
 			base.CalculateTextSection (graphics);
 			if(DecoratingImage!=null)
 			{
-				float allowabletextwidth=0f;
+				float totalWidth=0f;
 				RectangleF changedTextSection = this.TextSection;
 				switch((DecorationAlignment & Zallatix.Windows.Forms.DecorationAlignment.HORIZONTAL_MASK))
 				{
@@ -289,8 +289,8 @@ namespace Zallatix.Windows.Forms
 				}
 				// The measured width from the base layout is used here, not the shifted section,
 				// so the shift alone never triggers the cut.
-				allowabletextwidth = TextSection.Width + DropdownImageSection.Width + DecoratingImageSection.Width;
-				if(allowabletextwidth > Size.Width)
+				totalWidth = TextSection.Width + DropdownImageSection.Width + DecoratingImageSection.Width;
+				if(totalWidth > Size.Width)
 					changedTextSection.Width = Size.Width - (DecoratingImage.Width + DropdownImageSection.Width);
 		
 				TextSection = changedTextSection; 

@@ -204,14 +204,14 @@ namespace Zallatix.Windows.Forms
 			int iX = 0, iY = 0;
 			int iWidth = 0;
 			int iHeight = 0;
-			int iControlWidth = 0, iControlHeight = 0;
+			int iOptimalWidth = 0, iOptimalHeight = 0;
 			if (_dropdownImage == null) return;
-			iControlWidth = _dropdownImage.Width + PixelBuffer;
-			iControlHeight = _dropdownImage.Height;
+			iOptimalWidth = _dropdownImage.Width + PixelBuffer;
+			iOptimalHeight = _dropdownImage.Height;
 			// The arrow slot is the image width plus the buffer, capped at the label width. For
 			// example, a 12-pixel image with a buffer of 3 in an 80-wide label gives 15 wide at x
 			// 65.
-			iWidth = (iControlWidth < Width ? iControlWidth : Width);
+			iWidth = (iOptimalWidth < Width ? iOptimalWidth : Width);
 			iHeight = Size.Height;
 			switch(DropdownImageAlignment & DecorationAlignment.HORIZONTAL_MASK)
 			{
@@ -230,11 +230,11 @@ namespace Zallatix.Windows.Forms
 				case DecorationAlignment.VerticalMiddle:
 					// Centers the arrow and clamps it at 0 when the image is taller than the
 					// label. For example, a 20-high label and a 12-high image give 10 - 6 = 4.
-					iY = (Size.Height / 2) - (iControlHeight / 2);
+					iY = (Size.Height / 2) - (iOptimalHeight / 2);
 					iY = (iY < 0 ? 0 : iY);
 					break;
 				case DecorationAlignment.VerticalBottom:
-					iY = Size.Height - iControlHeight;
+					iY = Size.Height - iOptimalHeight;
 					iY = (iY < 0 ? 0 : iY);
 					break;
 			}
@@ -251,7 +251,7 @@ namespace Zallatix.Windows.Forms
 			base.CalculateTextSection(graphics);
 			if (DropdownImage != null)
 			{
-				float iCandidate;
+				float iTotalWidth;
 				RectangleF iSection = TextSection;
 				switch(DropdownImageAlignment & DecorationAlignment.HORIZONTAL_MASK)
 				{
@@ -267,10 +267,10 @@ namespace Zallatix.Windows.Forms
 						++(iSection.Width);
 						break;
 				}
-				iCandidate = TextSection.Width + DropdownImageSection.Width;
+				iTotalWidth = TextSection.Width + DropdownImageSection.Width;
 				// If text and arrow together are wider than the label, the text is cut back to the
 				// space the arrow leaves.
-				if (iCandidate > Size.Width) iSection.Width = Size.Width - DropdownImageSection.Width;
+				if (iTotalWidth > Size.Width) iSection.Width = Size.Width - DropdownImageSection.Width;
 				TextSection = iSection;
 			}
 		}
